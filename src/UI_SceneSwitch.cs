@@ -10,7 +10,6 @@ public class UI_SceneSwitch : MonoBehaviour
 
     public void LoadZipZap()
     {
-        // This loads a scene literally named "sceneName", not a passed-in name.
-        SceneManager.LoadScene("sceneName");
+        SceneManager.LoadScene("ZipZap");
     }
 }
