@@ -46,10 +46,6 @@ public class GravityMovement : MonoBehaviour
     void OnEnable()
     {
         inputActions.PlayerMap.Enable();
-
-        // Each press flips the gravity direction, so the button toggles rather than needing to be
-        // held.
-        inputActions.PlayerMap.OneBtn.performed += ctx => { flapHeld = !flapHeld; };
     }
 
     void OnDisable()
@@ -63,6 +59,10 @@ public class GravityMovement : MonoBehaviour
         rb = GetComponent<Rigidbody2D>();
         // The input actions are built here because OnEnable runs after Awake and needs them.
         inputActions = new IA_Player();
+
+        // Each press flips the gravity direction, so the button toggles rather than needing to be
+        // held.
+        inputActions.PlayerMap.OneBtn.performed += ctx => { flapHeld = !flapHeld; };
     }
 
     void FixedUpdate()

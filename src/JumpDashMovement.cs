@@ -49,8 +49,6 @@ public class JumpDashMovement : MonoBehaviour
     void OnEnable()
     {
         inputActions.PlayerMap.Enable();
-
-        inputActions.PlayerMap.OneBtn.performed += ctx => { jumpInput(); };
     }
 
     void OnDisable()
@@ -63,6 +61,8 @@ public class JumpDashMovement : MonoBehaviour
         trail = GetComponent<TrailRenderer>();
         rb = GetComponent<Rigidbody2D>();
         inputActions = new IA_Player();
+
+        inputActions.PlayerMap.OneBtn.performed += ctx => { jumpInput(); };
     }
 
     public bool isGrounded()

@@ -41,10 +41,6 @@ public class ZipZapMovement : MonoBehaviour
     void OnEnable()
     {
         inputActions.PlayerMap.Enable();
-
-        // The button must be held: pressing climbs and releasing falls.
-        inputActions.PlayerMap.OneBtn.performed += ctx => { flapHeld = true; };
-        inputActions.PlayerMap.OneBtn.canceled += ctx => { flapHeld = false; };
     }
 
     void OnDisable()
@@ -59,6 +55,10 @@ public class ZipZapMovement : MonoBehaviour
         // Gravity is off because vertical speed is set directly every physics step.
         rb.gravityScale = 0;
         inputActions = new IA_Player();
+
+        // The button must be held: pressing climbs and releasing falls.
+        inputActions.PlayerMap.OneBtn.performed += ctx => { flapHeld = true; };
+        inputActions.PlayerMap.OneBtn.canceled += ctx => { flapHeld = false; };
     }
 
     void FixedUpdate()
