@@ -16,6 +16,5 @@ public class CamFollowScript : MonoBehaviour
         // The camera keeps a fixed height and z of -10 so it only tracks the target sideways,
         // offset by xOffset.
         this.transform.position = new Vector3(followTarget.transform.position.x + xOffset, 0f, -10f);
-        this.transform.position = new Vector3(followTarget.transform.position.x + xOffset, 0f, -10f); 
     }
 }
