@@ -13,8 +13,8 @@ public class GravityMovement : MonoBehaviour
     public float maxYSpeed = 7f;
 
     private Rigidbody2D rb;
-    private bool flapHeld = false;
-    private bool lastHeld = false;
+    private bool gravityFlipped = false;
+    private bool lastFlipped = false;
     private IA_Player inputActions;   
 
     private TrailRenderer trail;
@@ -62,13 +62,13 @@ public class GravityMovement : MonoBehaviour
 
         // Each press flips the gravity direction, so the button toggles rather than needing to be
         // held.
-        inputActions.PlayerMap.OneBtn.performed += ctx => { flapHeld = !flapHeld; };
+        inputActions.PlayerMap.OneBtn.performed += ctx => { gravityFlipped = !gravityFlipped; };
     }
 
     void FixedUpdate()
     {
         // A negative gravity scale pulls the body upward while the flip is active.
-        rb.gravityScale = flapHeld ? -gravityForce : gravityForce;
+        rb.gravityScale = gravityFlipped ? -gravityForce : gravityForce;
         
         rb.linearVelocityX = forwardSpeed;
 
@@ -84,12 +84,12 @@ public class GravityMovement : MonoBehaviour
 
         // On a gravity flip the vertical speed is halved, which softens the turn, e.g. 6 becomes
         // 3.
-        if (lastHeld != flapHeld)
+        if (lastFlipped != gravityFlipped)
         {
             rb.linearVelocity = new Vector2(rb.linearVelocityX, rb.linearVelocityY / 2);
         }
 
         rb.position = new Vector2(rb.position.x, clampedY);
-        lastHeld = flapHeld;
+        lastFlipped = gravityFlipped;
     }
 }
